@@ -1,0 +1,18 @@
+using Umbraco.Cms.Core;
+using Umbraco.Cms.Core.Composing;
+using Umbraco.Cms.Core.DependencyInjection;
+using Umbraco.Cms.Core.Services;
+using DormeTix.UmbracoCms.ContentFinders;
+
+using Umbraco.Extensions;
+
+namespace DormeTix.UmbracoCms
+{
+    public class UmbracoComposer : IComposer
+    {
+        public void Compose(IUmbracoBuilder builder)
+        {
+            builder.SetContentLastChanceFinder<Error404ContentFinder>();
+        }
+    }
+}
