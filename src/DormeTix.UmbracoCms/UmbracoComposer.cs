@@ -3,6 +3,7 @@ using Umbraco.Cms.Core.Composing;
 using Umbraco.Cms.Core.DependencyInjection;
 using Umbraco.Cms.Core.Services;
 using DormeTix.UmbracoCms.ContentFinders;
+using DormeTix.Core.Services;
 
 using Umbraco.Extensions;
 
@@ -12,6 +13,7 @@ namespace DormeTix.UmbracoCms
     {
         public void Compose(IUmbracoBuilder builder)
         {
+            builder.Services.AddUnique<IDormeTixContentService, DormeTixContentService>();
             builder.SetContentLastChanceFinder<Error404ContentFinder>();
         }
     }
