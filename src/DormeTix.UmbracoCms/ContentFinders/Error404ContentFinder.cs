@@ -22,15 +22,15 @@ public class Error404ContentFinder : IContentLastChanceFinder
     {
         if (!request.IsInternalRedirect && !request.IsRedirect())
         {
-            IPublishedContent? c = null;
+            IPublishedContent? errorPage = null;
             var startNode = _contentService.GetHome<IPublishedContent>();
             if (startNode is not null)
             {
-                c = startNode.FirstChild(_navigationQueryService, _statusFilteringService, x => x.ContentType.Alias.ToLowerInvariant().Contains("error404"));
+                errorPage = startNode.FirstChild(_navigationQueryService, _statusFilteringService, x => x.ContentType.Alias.ToLowerInvariant().Contains("error404"));
             }
-            if (c is not null)
+            if (errorPage is not null)
             {
-                request.SetPublishedContent(c);
+                request.SetPublishedContent(errorPage);
                 return true;
             }
         }
